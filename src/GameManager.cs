@@ -44,6 +44,7 @@ public class GameManager : MonoBehaviour
         GoPanel.SetActive(false);
         Carmove.enabled = false;
         Clear.SetActive(false);
+        Time.timeScale = 1;
     }
 
     void Update()
@@ -62,6 +63,7 @@ public class GameManager : MonoBehaviour
             PausePanel.SetActive(true);
             Carmove.enabled = false;
             bgmSource.Pause();
+            Time.timeScale = 0;
         }
 
         // Disabling CarMovement is how pause, countdown and death stop both driving and dust.
@@ -107,6 +109,7 @@ public class GameManager : MonoBehaviour
         PausePanel.SetActive(false);
         Carmove.enabled = true;
         bgmSource.UnPause();
+        Time.timeScale = 1;
     }
     public void MainMenu() //Menu button
     {

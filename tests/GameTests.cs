@@ -61,7 +61,7 @@ public class GameTests
         Run("wait 4", "esc");
         var z = Car.z;
         Run("wait 1");
-        Assert.True(Shown("PausePanel") && z == Car.z && !Music);
+        Assert.True(Shown("PausePanel") && z == Car.z && z == Find("Sphere").transform.position.z && !Music);
         Run("resume", "wait .5");
         Assert.True(!Shown("PausePanel") && Car.z > z && Music && Plays("sfxSource", "resume"));
     }

@@ -7,7 +7,8 @@ namespace UnityEngine;
 
 public static class Time
 {
-    public const float deltaTime = .02f;
+    public static float timeScale = 1;
+    public static float deltaTime => .02f * timeScale;
     public static float time { get; internal set; }
 }
 
@@ -76,7 +77,7 @@ public static class Engine
 
     public static void Frames(float seconds)
     {
-        for (var i = 0; i < Math.Round(seconds / Time.deltaTime); i++) Frame();
+        for (var i = 0; i < Math.Round(seconds / .02f); i++) Frame();
     }
 
     public static void Frame()
@@ -91,7 +92,7 @@ public static class Engine
         Each(b => Live(b) && !b.started && (b.started = true), "Start");
         Each(Live, "FixedUpdate");
         Physics.Step();
-        Time.time = ++frame * Time.deltaTime;
+        Time.time = (frame += (int)Time.timeScale) * .02f;
         Each(Live, "Update");
         foreach (var w in waiting.Where(w => w.frame <= frame).ToList())
         {
@@ -119,6 +120,6 @@ public static class Engine
     internal static void Resume(MonoBehaviour owner, IEnumerator routine)
     {
         if (routine.MoveNext())
-            waiting.Add((owner, routine, frame + (int)Math.Round(((routine.Current as WaitForSeconds)?.seconds ?? 0) / Time.deltaTime)));
+            waiting.Add((owner, routine, frame + (int)Math.Round(((routine.Current as WaitForSeconds)?.seconds ?? 0) / .02f)));
     }
 }

@@ -17,12 +17,7 @@ public class Object
         return copy;
     }
 
-    public static void Destroy(Object obj)
-    {
-        if (obj is not GameObject g) return;
-        Engine.Objects.Remove(g);
-        foreach (Transform child in g.transform) Destroy(child.gameObject);
-    }
+    public static void Destroy(Object obj) => Engine.Objects.Remove(obj as GameObject);
 
     public static T[] FindObjectsOfType<T>() where T : Object =>
         Engine.Objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().ToArray();
