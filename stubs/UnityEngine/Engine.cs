@@ -8,7 +8,7 @@ namespace UnityEngine;
 public static class Time
 {
     public static float timeScale = 1;
-    public static float deltaTime => .02f * timeScale;
+    public static float deltaTime => Engine.Step * timeScale;
     public static float time { get; internal set; }
 }
 
@@ -71,13 +71,14 @@ public static class Physics
 
 public static class Engine
 {
+    internal const float Step = .02f;
     public static readonly List<GameObject> Objects = new();
     static int frame;
     static readonly List<(MonoBehaviour owner, IEnumerator routine, int frame)> waiting = new();
 
     public static void Frames(float seconds)
     {
-        for (var i = 0; i < Math.Round(seconds / .02f); i++) Frame();
+        for (var i = 0; i < Math.Round(seconds / Step); i++) Frame();
     }
 
     public static void Frame()
@@ -92,7 +93,7 @@ public static class Engine
         Each(b => Live(b) && !b.started && (b.started = true), "Start");
         Each(Live, "FixedUpdate");
         Physics.Step();
-        Time.time = (frame += (int)Time.timeScale) * .02f;
+        Time.time = (frame += (int)Time.timeScale) * Step;
         Each(Live, "Update");
         foreach (var w in waiting.Where(w => w.frame <= frame).ToList())
         {
@@ -120,6 +121,6 @@ public static class Engine
     internal static void Resume(MonoBehaviour owner, IEnumerator routine)
     {
         if (routine.MoveNext())
-            waiting.Add((owner, routine, frame + (int)Math.Round(((routine.Current as WaitForSeconds)?.seconds ?? 0) / .02f)));
+            waiting.Add((owner, routine, frame + (int)Math.Round(((routine.Current as WaitForSeconds)?.seconds ?? 0) / Step)));
     }
 }
