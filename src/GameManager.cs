@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour
     [SerializeField] private string Level;
     [SerializeField] private string NextLevel;
     private bool isStart = true;
-    private bool isUnpausing = false;
+    private bool isCountingDown = false;
     private bool Died;
     private CarMovement Carmove;
     private CarHealth CarHP;
@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour
 
         // Pausing is blocked while the countdown runs, since the countdown itself re-enables
         // movement.
-        if (Input.GetKeyDown(KeyCode.Escape)&&isUnpausing==false) //Esc key
+        if (Input.GetKeyDown(KeyCode.Escape)&&isCountingDown==false) //Esc key
         {
             PausePanel.SetActive(true);
             Carmove.enabled = false;
@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     IEnumerator Countdown()
     {
-        isUnpausing = true;
+        isCountingDown = true;
         sfxSource.clip = SFX[0];
         sfxSource.Play();
         EnterPanel.SetActive(false);
@@ -148,6 +148,6 @@ public class GameManager : MonoBehaviour
         OnePanel.SetActive(false);
         GoPanel.SetActive(false);
         bgmSource.Play();
-        isUnpausing = false;
+        isCountingDown = false;
     }
 }
